@@ -26,14 +26,14 @@ namespace Microsoft.WindowsAPICodePack.Dialogs
         public string FileName { get; set; }
 
         /// <summary>
-        /// InitialDirectory (なければ DefaultDirectory) から始めてフォルダを選ばせ、OK なら FileName にそのフォルダを入れる。
+        /// InitialDirectory から始めてフォルダを選ばせ、OK なら FileName にそのフォルダを入れる。
         /// </summary>
         public CommonFileDialogResult ShowDialog()
         {
             using (FolderBrowserDialog dlg = new FolderBrowserDialog())
             {
                 dlg.Description = Title;
-                dlg.SelectedPath = string.IsNullOrEmpty(InitialDirectory) ? DefaultDirectory : InitialDirectory;
+                dlg.SelectedPath = InitialDirectory;
                 if (dlg.ShowDialog() != DialogResult.OK) return CommonFileDialogResult.Cancel;
 
                 FileName = dlg.SelectedPath;
