@@ -113,6 +113,7 @@ namespace 写真の年月日分類
             // Maximum.
             Progress.Maximum = files.Length;
             Progress.Value = 0;
+            int コピー失敗数 = 0;
 
             foreach (string item in files)
             {
@@ -142,18 +143,20 @@ namespace 写真の年月日分類
                 try
                 {
                     // Copy does not overwrite, so a name already in the target throws. The catch
-                    // only logs the path and moves on, keeping the existing file.
+                    // logs the path and moves on, keeping the existing file; any other failure is
+                    // counted for the closing message.
                     File.Copy(item, str保存フォルダ + "\\" + Path.GetFileName(item));
                 }
                 catch
                 {
                     Console.WriteLine(item);
+                    if (!File.Exists(str保存フォルダ + "\\" + Path.GetFileName(item))) コピー失敗数++;
                 }
                 Progress.Value++;
                 DoEvents();
 
             }
-            MessageBox.Show("ファイルの分類が終了しました", appName, MessageBoxButton.OK, MessageBoxImage.Asterisk);
+            MessageBox.Show("ファイルの分類が終了しました" + (コピー失敗数 > 0 ? "\nコピーできなかったファイル: " + コピー失敗数 + " 件" : ""), appName, MessageBoxButton.OK, MessageBoxImage.Asterisk);
             System.Diagnostics.Process.Start(保存先To);
         }
 

@@ -53,7 +53,7 @@ namespace 写真の年月日分類
         }
         /// <summary>
         /// Returns the raw EXIF date text, or "EXIF情報なし" for non-JPEG files, images with no
-        /// metadata, unsupported images and missing files.
+        /// metadata, unsupported or corrupt images and missing files.
         /// </summary>
         public string EXIF情報の取得(string apath)
         {
@@ -121,6 +121,10 @@ namespace 写真の年月日分類
             {
                 ret = "EXIF情報なし";
             }
+            catch (System.IO.FileFormatException)
+            {
+                ret = "EXIF情報なし";
+            }
             catch (System.IO.FileNotFoundException)
             {
                 Console.WriteLine("ファイルが見つかりません");
@@ -143,21 +147,29 @@ namespace 写真の年月日分類
             else
             {
                 // The text is read at fixed offsets, as in "2019:07:04 15:30:12", which gives
-                // 2019-07-04 15:30:12. Text shorter than 19 characters throws here.
-                int year = int.Parse(str撮影時間.Substring(0, 4));
-                int month = int.Parse(str撮影時間.Substring(5, 2));
-                int day = int.Parse(str撮影時間.Substring(8, 2));
-                int hour = int.Parse(str撮影時間.Substring(11, 2));
-                int minute = int.Parse(str撮影時間.Substring(14, 2));
-                int second = int.Parse(str撮影時間.Substring(17, 2));
-                int millisecond = 0;
-                // A zero year, as in an all-zero date text, yields null, and the file is then
-                // sorted as unclassified.
-                if (year != 0)
+                // 2019-07-04 15:30:12. Text that can't be read so, such as blank or short text,
+                // yields null like a zero year.
+                try
                 {
-                    ret日付 = new DateTime(year, month, day, hour, minute, second, millisecond);
+                    int year = int.Parse(str撮影時間.Substring(0, 4));
+                    int month = int.Parse(str撮影時間.Substring(5, 2));
+                    int day = int.Parse(str撮影時間.Substring(8, 2));
+                    int hour = int.Parse(str撮影時間.Substring(11, 2));
+                    int minute = int.Parse(str撮影時間.Substring(14, 2));
+                    int second = int.Parse(str撮影時間.Substring(17, 2));
+                    int millisecond = 0;
+                    // A zero year, as in an all-zero date text, yields null, and the file is then
+                    // sorted as unclassified.
+                    if (year != 0)
+                    {
+                        ret日付 = new DateTime(year, month, day, hour, minute, second, millisecond);
+                    }
+                    else ret日付 = null;
                 }
-                else ret日付 = null;
+                catch (Exception ex) when (ex is FormatException || ex is ArgumentOutOfRangeException)
+                {
+                    ret日付 = null;
+                }
             }
             return ret日付;
 
