@@ -1,7 +1,5 @@
 using System;
-using System.Linq;
 using System.Windows.Media.Imaging;
-using System.Linq;
 using System.Windows;
 using System.IO;
 
@@ -19,8 +17,7 @@ namespace 写真の年月日分類
         public string[] フォルダのファイルの一覧の取得(string folderPath)
         {
             // Only files directly in the folder are listed. Subfolders are not searched.
-            string[] fileNames1 = System.IO.Directory.GetFiles(folderPath);
-            return fileNames1.ToArray();
+            return System.IO.Directory.GetFiles(folderPath);
         }
 
         public DateTime? 撮影年月日の取得(string apath)
@@ -75,20 +72,20 @@ namespace 写真の年月日分類
 
             try
             {
-                BitmapFrame meta = BitmapFrame.Create(uri);
-                BitmapMetadata bm = meta.Metadata as BitmapMetadata;
+                BitmapFrame frame = BitmapFrame.Create(uri);
+                BitmapMetadata bm = frame.Metadata as BitmapMetadata;
 
-                int e = 0x9003;
-                string q = String.Format("/app1/ifd/exif/{{uint={0}}}", e);
+                int 撮影日時のタグ = 0x9003;
+                string 撮影日時のクエリ = String.Format("/app1/ifd/exif/{{uint={0}}}", 撮影日時のタグ);
 
 
-                bool b;
+                bool 撮影日時あり;
 
                 // bm is null when the frame carries no BitmapMetadata. This catch turns that case
                 // into the no-EXIF result.
                 try
                 {
-                    b = bm.ContainsQuery(q);
+                    撮影日時あり = bm.ContainsQuery(撮影日時のクエリ);
                 }
                 catch (System.NullReferenceException)
                 {
@@ -96,13 +93,13 @@ namespace 写真の年月日分類
                     return ret;
                 }
 
-                if (!b)
+                if (!撮影日時あり)
                 {
                     ret = "EXIF情報なし";
                 }
                 else
                 {
-                    object val = bm.GetQuery(q);
+                    object val = bm.GetQuery(撮影日時のクエリ);
                     if (val != null)
                     {
                         ret = val.ToString();
