@@ -48,7 +48,7 @@ namespace 写真の年月日分類
             {
                 Dispatcher.PushFrame(frame);
             }
-            catch (System.Windows.Markup.XamlParseException ex)
+            catch (System.Windows.Markup.XamlParseException)
             {
                 Console.WriteLine("Not a JPEG file");
             }
