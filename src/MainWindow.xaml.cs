@@ -14,8 +14,8 @@ namespace 写真の年月日分類
     public partial class MainWindow : Window
     {
         private readonly string appName = "写真の年月日分類";
-        private string 保存先To = "";
-        private string 保存先From = "";
+        private string 分類先フォルダ = "";
+        private string 分類元フォルダ = "";
 
         public MainWindow()
         {
@@ -23,8 +23,8 @@ namespace 写真の年月日分類
             this.Title = appName;
             this.WindowStartupLocation = WindowStartupLocation.CenterScreen;
             // These defaults let Execute run without choosing either folder first.
-            保存先From = System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyPictures);
-            保存先To = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Desktop);
+            分類元フォルダ = System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyPictures);
+            分類先フォルダ = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Desktop);
         }
 
 
@@ -59,7 +59,7 @@ namespace 写真の年月日分類
             Desktop,
             Pictures
         }
-        private string デスクトップフォルダを開く(OpenTarget trg)
+        private string フォルダ選択ダイアログを開く(OpenTarget trg)
         {
             string str初期ディレクトリ = "";
             if (trg == OpenTarget.Desktop)
@@ -93,19 +93,19 @@ namespace 写真の年月日分類
         private void Execute_Click(object sender, RoutedEventArgs e)
         {
             Progress.Value = 0;
-            if (保存先From == "")
+            if (分類元フォルダ == "")
             {
                 MessageBox.Show("分類元を指定してください", appName, MessageBoxButton.OK, MessageBoxImage.Exclamation);
                 return;
             }
-            if (保存先To == "")
+            if (分類先フォルダ == "")
             {
                 MessageBox.Show("分類先を指定してください", appName, MessageBoxButton.OK, MessageBoxImage.Exclamation);
                 return;
             }
 
             撮影日時の取得 撮影日時の取得オブジェクト = new 撮影日時の取得();
-            string[] files = 撮影日時の取得オブジェクト.フォルダのファイルの一覧の取得(保存先From);
+            string[] files = 撮影日時の取得オブジェクト.フォルダのファイルの一覧の取得(分類元フォルダ);
 
             //プログレスバー準備
             Progress.Minimum = 0;
@@ -128,13 +128,13 @@ namespace 写真の年月日分類
                 DateTime? date撮影日時 = 撮影日時の取得オブジェクト.撮影年月日の取得(item);
                 if (date撮影日時 != null)
                 {
-                    // A date of March 2021 gives To\2021\2021-03.
-                    str保存フォルダ = 保存先To + "\\" + ((DateTime)date撮影日時).Year.ToString("0000") + "\\" + ((DateTime)date撮影日時).Year.ToString("0000") + "-" + ((DateTime)date撮影日時).Month.ToString("00");
+                    // A date of March 2021 gives 分類先\2021\2021-03.
+                    str保存フォルダ = 分類先フォルダ + "\\" + ((DateTime)date撮影日時).Year.ToString("0000") + "\\" + ((DateTime)date撮影日時).Year.ToString("0000") + "-" + ((DateTime)date撮影日時).Month.ToString("00");
                 }
                 else
                 {
                     // Files with no date at all are copied into the 未分類 folder.
-                    str保存フォルダ = 保存先To + "\\未分類";
+                    str保存フォルダ = 分類先フォルダ + "\\未分類";
 
                 }
                 // CreateDirectory does nothing when the folder already exists, so repeated months
@@ -157,23 +157,23 @@ namespace 写真の年月日分類
 
             }
             MessageBox.Show("ファイルの分類が終了しました" + (コピー失敗数 > 0 ? "\nコピーできなかったファイル: " + コピー失敗数 + " 件" : ""), appName, MessageBoxButton.OK, MessageBoxImage.Asterisk);
-            System.Diagnostics.Process.Start(保存先To);
+            System.Diagnostics.Process.Start(分類先フォルダ);
         }
 
         private void FromFolder_Click(object sender, RoutedEventArgs e)
         {
             // A cancelled dialog returns "", which Execute_Click then rejects. The button still
             // turns green either way.
-            保存先From = デスクトップフォルダを開く(OpenTarget.Pictures);
+            分類元フォルダ = フォルダ選択ダイアログを開く(OpenTarget.Pictures);
             ((System.Windows.Controls.Button)sender).Background = Brushes.GreenYellow;
-            ((System.Windows.Controls.Button)sender).ToolTip = 保存先From;
+            ((System.Windows.Controls.Button)sender).ToolTip = 分類元フォルダ;
         }
 
         private void ToFolder_Click(object sender, RoutedEventArgs e)
         {
-            保存先To = デスクトップフォルダを開く(OpenTarget.Desktop);
+            分類先フォルダ = フォルダ選択ダイアログを開く(OpenTarget.Desktop);
             ((System.Windows.Controls.Button)sender).Background = Brushes.GreenYellow;
-            ((System.Windows.Controls.Button)sender).ToolTip = 保存先To;
+            ((System.Windows.Controls.Button)sender).ToolTip = 分類先フォルダ;
         }
 
         private void BtnHelp_Click(object sender, RoutedEventArgs e)
